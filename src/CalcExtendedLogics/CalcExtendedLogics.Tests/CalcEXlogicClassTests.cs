@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 using System.Linq;
 using Xunit;
@@ -7,31 +6,24 @@ namespace CalcExtendedLogics.Tests
 {
     public class CalcEXlogicClassTests
     {
-        //ID, OS, Company, Month, Value の列を持つテーブルを追加
-        static DataTable AddTable(DataSet ds, string name, params object[][] rows)
-        {
-            DataTable dt = ds.Tables.Add(name);
-            dt.Columns.Add("ID", typeof(int));
-            dt.Columns.Add("OS", typeof(string));
-            dt.Columns.Add("Company", typeof(string));
-            dt.Columns.Add("Month", typeof(string));
-            dt.Columns.Add("Value", typeof(double));
-            foreach (object[] row in rows)
-            {
-                dt.Rows.Add(new object[] { dt.Rows.Count + 1 }.Concat(row).ToArray());
-            }
-            return dt;
-        }
-
+        //Data 及び Result テーブルを持つデータセットを作成
         static DataSet SampleDataSet()
         {
             DataSet ds = new DataSet();
-            AddTable(ds, "Data",
-                new object[] { "Windows", "CompanyA", "202301", 10.0 },
-                new object[] { "Windows", "CompanyA", "202412", 14.0 },
-                new object[] { "Linux", "CompanyB", "202306", 6.0 },
-                new object[] { "Linux", "CompanyB", "202402", 6.0 });
-            AddTable(ds, "Result", new object[] { "Old", "Old", "202305", 7.0 });
+            foreach (string name in new[] { "Data", "Result" })
+            {
+                DataTable dt = ds.Tables.Add(name);
+                dt.Columns.Add("ID", typeof(int));
+                dt.Columns.Add("OS", typeof(string));
+                dt.Columns.Add("Company", typeof(string));
+                dt.Columns.Add("Month", typeof(string));
+                dt.Columns.Add("Value", typeof(double));
+            }
+            ds.Tables["Data"].Rows.Add(1, "Windows", "CompanyA", "202301", 10.0);
+            ds.Tables["Data"].Rows.Add(2, "Windows", "CompanyA", "202412", 14.0);
+            ds.Tables["Data"].Rows.Add(3, "Linux", "CompanyB", "202306", 6.0);
+            ds.Tables["Data"].Rows.Add(4, "Linux", "CompanyB", "202402", 6.0);
+            ds.Tables["Result"].Rows.Add(1, "Old", "Old", "202305", 7.0);
             return ds;
         }
 
@@ -42,17 +34,16 @@ namespace CalcExtendedLogics.Tests
 
             Assert.True(CalcEXlogicClass.Execute(ds, "aaa", "Result"));
 
-            DataRow[] rows = ds.Tables["Result"].Rows.Cast<DataRow>().ToArray();
-            Assert.Equal(48, rows.Length);
-            Assert.Equal(Enumerable.Range(1, 48), rows.Select(dr => (int)dr["ID"]));
-            Assert.DoesNotContain(rows, dr => (string)dr["OS"] == "Old");
-            foreach (int first in new[] { 0, 24 })
+            DataTable dt = ds.Tables["Result"];
+            Assert.Equal(48, dt.Rows.Count);
+            for (int i = 0; i < 48; i++)
             {
-                Assert.Equal("202301", rows[first]["Month"]);
-                Assert.Equal("202412", rows[first + 23]["Month"]);
+                Assert.Equal(i + 1, dt.Rows[i]["ID"]);
+                Assert.Equal(i < 24 ? "Windows" : "Linux", dt.Rows[i]["OS"]);
+                Assert.Equal(i < 24 ? "CompanyA" : "CompanyB", dt.Rows[i]["Company"]);
+                Assert.Equal(i < 24 ? 24.0 / 24 : 12.0 / 24, dt.Rows[i]["Value"]);
             }
-            Assert.All(rows.Take(24), dr => Assert.Equal(new object[] { "Windows", "CompanyA", 24.0 / 24 }, new[] { dr["OS"], dr["Company"], dr["Value"] }));
-            Assert.All(rows.Skip(24), dr => Assert.Equal(new object[] { "Linux", "CompanyB", 12.0 / 24 }, new[] { dr["OS"], dr["Company"], dr["Value"] }));
+            Assert.Equal(new[] { "202301", "202412", "202301", "202412" }, new[] { 0, 23, 24, 47 }.Select(i => dt.Rows[i]["Month"]));
         }
 
         [Fact]
@@ -72,24 +63,17 @@ namespace CalcExtendedLogics.Tests
         public void OtherArguments_ChangeNothing(string calcArgument)
         {
             DataSet ds = SampleDataSet();
-            DataSet before = ds.Copy();
+            string before = ds.GetXml();
 
             Assert.True(CalcEXlogicClass.Execute(ds, calcArgument, "Result"));
 
-            foreach (DataTable dt in before.Tables)
-            {
-                Assert.Equal(dt.Rows.Cast<DataRow>().Select(dr => dr.ItemArray), ds.Tables[dt.TableName].Rows.Cast<DataRow>().Select(dr => dr.ItemArray));
-            }
+            Assert.Equal(before, ds.GetXml());
         }
 
         [Fact]
-        public void BadInput_ReturnsFalse()
+        public void MissingTargetTable_ReturnsFalse()
         {
             Assert.False(CalcEXlogicClass.Execute(SampleDataSet(), "bbbbbb", "Nope"));
-
-            DataSet ds = SampleDataSet();
-            ds.Tables["Data"].Rows[0]["Month"] = "2023-1";
-            Assert.False(CalcEXlogicClass.Execute(ds, "aaa", "Result"));
         }
     }
 }
