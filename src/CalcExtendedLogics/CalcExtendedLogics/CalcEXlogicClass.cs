@@ -75,8 +75,7 @@ namespace CalcExtendedLogics
                                 for (int i = 1; i <= dicBuf[key].Length - 1; i++)
                                 {
                                     cntID++;
-                                    DataRow dr = null;
-                                    dr = dtTarget.NewRow();
+                                    DataRow dr = dtTarget.NewRow();
                                     dr["ID"] = cntID;
                                     dr[1] = key.Item1;    //OS名
                                     dr[2] = key.Item2;  //会社名
