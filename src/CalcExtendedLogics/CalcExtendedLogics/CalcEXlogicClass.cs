@@ -80,7 +80,7 @@ namespace CalcExtendedLogics
                                     dr[1] = key.Item1;    //OS名
                                     dr[2] = key.Item2;  //会社名
 
-                                    int tYear = (Int32.Parse(minMonth.ToString().Substring(0, 4)) + (int)Math.Floor((double)((i - 1) / 12)));
+                                    int tYear = (Int32.Parse(minMonth.ToString().Substring(0, 4)) + (i - 1) / 12);
                                     int tMonth = ((i - 1) % 12) + 1;
                                     dr["Month"] = tYear.ToString("0000") + tMonth.ToString("00");
 
